@@ -157,8 +157,7 @@ namespace Meldedex
                 else
                 {
                     Gamedeploy.Silver -= num;
-                    // The log prints Prestige, not the silver value.
-                    Debug.Log("白银:" + Gamedeploy.Prestige);
+                    Debug.Log("白银:" + Gamedeploy.Silver);
                     Gamedeploy.SaveDate();
                     return true;
                 }

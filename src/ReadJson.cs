@@ -92,6 +92,8 @@ namespace Meldedex
                     StartTiming(num1);
                 }
             }                
+            // Last, so a missing or broken deploy.json cannot cut the rest of Start short.
+            Read();
         }
         void CloseBeginBG()
         {

@@ -264,5 +264,17 @@ namespace Meldedex.Tests
             Launch();
             Assert.Equal(370, Gamedeploy.Silver);
         }
+
+        [Fact]
+        public void EventRecordsAreReadFromDeployJson()
+        {
+            Launch();
+            for (int i = 0; i < Gamedeploy.m_stor.Count; i++)
+            {
+                Data data = ReadJson.Instance.GetTextdata(i);
+                Assert.Equal(Gamedeploy.m_stor[i], data.m_Event);
+                Assert.Equal(Gamedeploy.m_Probability[i].ToString(), data.Galv);
+            }
+        }
     }
 }
