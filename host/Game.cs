@@ -148,7 +148,12 @@ namespace Meldedex
                     }
                     break;
                 case "drag":
-                    Drag(Find(words, 1), Find(words, 2));
+                    // Without TO the item is let go over empty space, with nothing under the pointer.
+                    GameObject to = words.Length == 2 ? null : Find(words, 2);
+                    if (to != null || words.Length == 2)
+                    {
+                        Drag(Find(words, 1), to);
+                    }
                     break;
                 case "wait":
                     if (words.Length > 1 && float.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out float seconds))
@@ -201,11 +206,11 @@ namespace Meldedex
 
         /// <summary>
         /// Drags the item in the slot from onto what lies on top at to: the item in that slot if it
-        /// holds one, else the slot or the sell spot.
+        /// holds one, else the slot or the sell spot, or nothing when to is null.
         /// </summary>
         void Drag(GameObject from, GameObject to)
         {
-            if (from == null || to == null)
+            if (from == null)
             {
                 return;
             }

@@ -56,11 +56,10 @@ namespace Meldedex
 
         public void OnEndDrag(PointerEventData eventData)
         {
-            // pointerEnter can be null when the drop lands on nothing, and the tag checks below
-            // would then throw.
+            // pointerEnter is null when the drop lands on nothing; the item then stays where it was.
             GameObject target = eventData.pointerEnter;
             // Same tag means the same level, so the two items merge into one a level higher.
-            if (target.tag == this.transform.tag)
+            if (target != null && target.tag == this.transform.tag)
             {
                 if (target.transform.parent.name != this.transform.parent.name)
                 {
@@ -87,7 +86,7 @@ namespace Meldedex
                 }
             }
             //交换位置
-            if (target.tag == m_LevelType.zero.ToString())
+            if (target != null && target.tag == m_LevelType.zero.ToString())
             {
                 string str = this.transform.parent.tag;
                 this.transform.parent.tag = m_LevelType.zero.ToString();
@@ -96,7 +95,7 @@ namespace Meldedex
                 this.transform.localScale = Vector3.one;
                 target.tag = str;
             }
-            if (target.tag == "sell")
+            if (target != null && target.tag == "sell")
             {
                 // Uses the item's own tag; level n sells for m_sellprice[n-1], so level 3 sells
                 // for 20.

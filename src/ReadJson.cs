@@ -159,7 +159,7 @@ namespace Meldedex
         /// </summary>
         void Read()
         {
-            StreamReader sr = new StreamReader(Application.dataPath + "/Resources/deploy.json");
+            using StreamReader sr = new StreamReader(Application.dataPath + "/Resources/deploy.json");
             string str = sr.ReadToEnd();
             JsonData jsonData = JsonMapper.ToObject(str);
             Debug.Log(jsonData.Count);

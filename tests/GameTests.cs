@@ -222,6 +222,10 @@ namespace Meldedex.Tests
             Assert.Contains("slot5: one", screen);
             Assert.Contains("slot4: one", screen);
 
+            // Let go over empty space, the item stays where it was.
+            game.Command("drag slot5");
+            Assert.Contains("slot5: one", Show(game));
+
             game.Command("drag slot4 sell");
             Assert.Equal(105, Gamedeploy.Silver);
             Assert.Contains("slot4: zero", Show(game));
