@@ -6,7 +6,7 @@ namespace Meldedex
 {
     /// <summary>
     /// Static game state shared by every panel; all fields are read and written directly, so any
-    /// change must be followed by SaveDate to survive a restart.
+    /// change must be followed by SaveData to survive a restart.
     /// </summary>
     public static class Gamedeploy
     {
@@ -88,7 +88,7 @@ namespace Meldedex
             new string[] { "白银-200", "null" },
             new string[] { "白银-0", "无" }
         };
-        public static void SaveDate()
+        public static void SaveData()
         {
             PlayerPrefs.SetInt("官阶", Prestige);
             PlayerPrefs.SetInt("白银", Silver);
@@ -105,7 +105,7 @@ namespace Meldedex
         /// PlayerPrefs.GetInt returns 0 for a missing key, so a save without these keys loads every
         /// stat as zero.
         /// </summary>
-        public static void Getdate()
+        public static void GetData()
         {
             Prestige = PlayerPrefs.GetInt("官阶");
             Silver = PlayerPrefs.GetInt("白银");

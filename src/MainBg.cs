@@ -133,28 +133,28 @@ namespace Meldedex
             int num = RandomProp(Gamedeploy.m_Post[Gamedeploy.Prestige]);
             Debug.Log("兵法" + num);
             Gamedeploy.Resourceful += num;
-            Gamedeploy.SaveDate();
+            Gamedeploy.SaveData();
         }
         //礼仪
         void ClickEtiquette()
         {
             int num = RandomProp(Gamedeploy.m_Post[Gamedeploy.Prestige]);
             Gamedeploy.Character += num;
-            Gamedeploy.SaveDate();
+            Gamedeploy.SaveData();
         }
         //道德
         void ClickMoral()
         {
             int num = RandomProp(Gamedeploy.m_Post[Gamedeploy.Prestige]);
             Gamedeploy.Deyi += num;
-            Gamedeploy.SaveDate();
+            Gamedeploy.SaveData();
         }
         //历史
         void ClickHistory()
         {
             int num = RandomProp(Gamedeploy.m_Post[Gamedeploy.Prestige]);
             Gamedeploy.Knowledge += num;
-            Gamedeploy.SaveDate();
+            Gamedeploy.SaveData();
         }
         //民情
         void ClickSentiment() {
@@ -185,7 +185,7 @@ namespace Meldedex
                 ShowPromotion();
             }
             // Saves even when the promotion fails.
-            Gamedeploy.SaveDate();
+            Gamedeploy.SaveData();
         }
         void ShowPromotion() {
             // Runs after the rank went up, so it shows the next rank's cost.
@@ -219,7 +219,7 @@ namespace Meldedex
                     Pointsoldier_btn.interactable = true;
                     Sentiment_btn.interactable = true;
                     Training_btn.interactable = true;
-                    Gamedeploy.SaveDate();
+                    Gamedeploy.SaveData();
                     StopCoroutine("PointsoldierCoutDown");
                     yield break;
                 }
@@ -240,7 +240,7 @@ namespace Meldedex
                         // experience returns 0 and charges nothing.
                         num = Random.Range(1, 6);
                         Gamedeploy.Exp -= 100;
-                        Gamedeploy.SaveDate();
+                        Gamedeploy.SaveData();
                         return num;
                     }
                     else {
@@ -251,7 +251,7 @@ namespace Meldedex
                     {
                         num = Random.Range(5, 11);
                         Gamedeploy.Exp -= 500;
-                        Gamedeploy.SaveDate();
+                        Gamedeploy.SaveData();
                         return num;
                     }
                     else {
@@ -262,7 +262,7 @@ namespace Meldedex
                     {
                         num = Random.Range(15, 21);
                         Gamedeploy.Exp -= 1000;
-                        Gamedeploy.SaveDate();
+                        Gamedeploy.SaveData();
                         return num;
                     }
                     else {
@@ -273,7 +273,7 @@ namespace Meldedex
                     {
                         num = Random.Range(20, 31);
                         Gamedeploy.Exp -= 2000;
-                        Gamedeploy.SaveDate();
+                        Gamedeploy.SaveData();
                         return num;
                     }
                     else {

@@ -131,14 +131,14 @@ namespace Meldedex
                 int num = GetNum(m_reward);
                 Gamedeploy.Popular += num;
                 Debug.Log("民意:" + Gamedeploy.Popular);
-                Gamedeploy.SaveDate();
+                Gamedeploy.SaveData();
             }
             if (m_reward.Contains("阅历"))
             {
                 int num = GetNum(m_reward);
                 Gamedeploy.Exp += num;
                 Debug.Log("阅历" + num);
-                Gamedeploy.SaveDate();
+                Gamedeploy.SaveData();
             }
             Debug.Log("获取：" + Gamedeploy.m_reward[StoryIndex][ClickIndex]);
         }
@@ -158,7 +158,7 @@ namespace Meldedex
                 {
                     Gamedeploy.Silver -= num;
                     Debug.Log("白银:" + Gamedeploy.Silver);
-                    Gamedeploy.SaveDate();
+                    Gamedeploy.SaveData();
                     return true;
                 }
             }

@@ -58,10 +58,10 @@ namespace Meldedex
                 // MainBg.Instance must already be set, which depends on MainBg.Awake running
                 // before this one.
                 MainBg.Instance.ShowFristBG();
-                Gamedeploy.SaveDate();
+                Gamedeploy.SaveData();
             }
             else { 
-            Gamedeploy.Getdate();
+            Gamedeploy.GetData();
             }
         }
         // Start is called before the first frame update

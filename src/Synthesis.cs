@@ -77,7 +77,7 @@ namespace Meldedex
         public void Addsilver(int silver)
         {
             Gamedeploy.Silver += silver;
-            Gamedeploy.SaveDate();
+            Gamedeploy.SaveData();
         }
     }
 }
