@@ -130,30 +130,30 @@ namespace Meldedex
         {
             // RandomProp spends experience, so a click with too little experience adds 0 and
             // changes nothing.
-            int num = RandomProp(Gamedeploy.m_Post[Gamedeploy.Prestige]);
-            Debug.Log("兵法" + num);
-            Gamedeploy.Resourceful += num;
+            int gain = RandomProp(Gamedeploy.m_Post[Gamedeploy.Prestige]);
+            Debug.Log("兵法" + gain);
+            Gamedeploy.Resourceful += gain;
             Gamedeploy.SaveData();
         }
         //礼仪
         void ClickEtiquette()
         {
-            int num = RandomProp(Gamedeploy.m_Post[Gamedeploy.Prestige]);
-            Gamedeploy.Character += num;
+            int gain = RandomProp(Gamedeploy.m_Post[Gamedeploy.Prestige]);
+            Gamedeploy.Character += gain;
             Gamedeploy.SaveData();
         }
         //道德
         void ClickMoral()
         {
-            int num = RandomProp(Gamedeploy.m_Post[Gamedeploy.Prestige]);
-            Gamedeploy.Deyi += num;
+            int gain = RandomProp(Gamedeploy.m_Post[Gamedeploy.Prestige]);
+            Gamedeploy.Deyi += gain;
             Gamedeploy.SaveData();
         }
         //历史
         void ClickHistory()
         {
-            int num = RandomProp(Gamedeploy.m_Post[Gamedeploy.Prestige]);
-            Gamedeploy.Knowledge += num;
+            int gain = RandomProp(Gamedeploy.m_Post[Gamedeploy.Prestige]);
+            Gamedeploy.Knowledge += gain;
             Gamedeploy.SaveData();
         }
         //民情
@@ -172,16 +172,16 @@ namespace Meldedex
         void ClickPromotion() {
             // The cost is read at the current rank before the rank goes up, so the attributes pay
             // for leaving the current rank.
-            int num = Gamedeploy.m_Promotion[Gamedeploy.m_Post[Gamedeploy.Prestige]];
+            int cost = Gamedeploy.m_Promotion[Gamedeploy.m_Post[Gamedeploy.Prestige]];
             // Rank must be below the last one, and all five attributes must reach the cost.
-            if (Gamedeploy.Prestige < Gamedeploy.m_Post.Count - 1 && Gamedeploy.Resourceful >= num && Gamedeploy.Character >= num && Gamedeploy.Deyi >= num && Gamedeploy.Knowledge >= num && Gamedeploy.Popular >= num)
+            if (Gamedeploy.Prestige < Gamedeploy.m_Post.Count - 1 && Gamedeploy.Resourceful >= cost && Gamedeploy.Character >= cost && Gamedeploy.Deyi >= cost && Gamedeploy.Knowledge >= cost && Gamedeploy.Popular >= cost)
             {
                 Gamedeploy.Prestige += 1;
-                Gamedeploy.Resourceful -= num;
-                Gamedeploy.Character -= num;
-                Gamedeploy.Deyi -= num;
-                Gamedeploy.Knowledge -= num;  
-                Gamedeploy.Popular -= num;
+                Gamedeploy.Resourceful -= cost;
+                Gamedeploy.Character -= cost;
+                Gamedeploy.Deyi -= cost;
+                Gamedeploy.Knowledge -= cost;  
+                Gamedeploy.Popular -= cost;
                 ShowPromotion();
             }
             // Saves even when the promotion fails.
@@ -189,8 +189,8 @@ namespace Meldedex
         }
         void ShowPromotion() {
             // Runs after the rank went up, so it shows the next rank's cost.
-            int num = Gamedeploy.m_Promotion[Gamedeploy.m_Post[Gamedeploy.Prestige]];
-            string str = "艺值：" + num;
+            int cost = Gamedeploy.m_Promotion[Gamedeploy.m_Post[Gamedeploy.Prestige]];
+            string str = "艺值：" + cost;
             Artofwar_text.text = str;
             Etiquette_text.text = str;
             Moral_text.text = str;
@@ -230,7 +230,7 @@ namespace Meldedex
         /// the upper bound, so "贵人" gives 1..5.
         /// </summary>
         int RandomProp(string name) {
-            int num = 0;
+            int gain = 0;
             switch (name)
             {
                 case "贵人":
@@ -238,49 +238,49 @@ namespace Meldedex
                     {
                         // Every branch saves after paying; an unknown name or too little
                         // experience returns 0 and charges nothing.
-                        num = Random.Range(1, 6);
+                        gain = Random.Range(1, 6);
                         Gamedeploy.Exp -= 100;
                         Gamedeploy.SaveData();
-                        return num;
+                        return gain;
                     }
                     else {
-                        return num;
+                        return gain;
                     }
                 case "妃嫔":
                     if (Gamedeploy.Exp >= 500)
                     {
-                        num = Random.Range(5, 11);
+                        gain = Random.Range(5, 11);
                         Gamedeploy.Exp -= 500;
                         Gamedeploy.SaveData();
-                        return num;
+                        return gain;
                     }
                     else {
-                        return num;
+                        return gain;
                     }
                 case "皇妃":
                     if (Gamedeploy.Exp >= 1000)
                     {
-                        num = Random.Range(15, 21);
+                        gain = Random.Range(15, 21);
                         Gamedeploy.Exp -= 1000;
                         Gamedeploy.SaveData();
-                        return num;
+                        return gain;
                     }
                     else {
-                        return num;
+                        return gain;
                     }
                 case "皇后":
                     if (Gamedeploy.Exp >= 2000)
                     {
-                        num = Random.Range(20, 31);
+                        gain = Random.Range(20, 31);
                         Gamedeploy.Exp -= 2000;
                         Gamedeploy.SaveData();
-                        return num;
+                        return gain;
                     }
                     else {
-                        return num;
+                        return gain;
                     }
                 default:
-                    return num;
+                    return gain;
             }
         }
 

@@ -67,12 +67,12 @@ namespace Meldedex
                     // check never skips anything.
                     if (target.transform.GetChild(0) != null)
                     {
-                        int num = ReturnLevel(this.transform.parent.tag) + 1;
+                        int level = ReturnLevel(this.transform.parent.tag) + 1;
                         // Level 8 is the cap; merging two level-8 items does nothing.
-                        if (num <= 8)
+                        if (level <= 8)
                         {
-                            target.transform.GetChild(0).GetComponent<Text>().text = "Lv:" + num;
-                            Synthesis.Instance.ChageHourSilver(num);
+                            target.transform.GetChild(0).GetComponent<Text>().text = "Lv:" + level;
+                            Synthesis.Instance.ChageHourSilver(level);
                         }
                         else return;
                     }
@@ -99,8 +99,8 @@ namespace Meldedex
             {
                 // Uses the item's own tag; level n sells for m_sellprice[n-1], so level 3 sells
                 // for 20.
-                int num = ReturnLevel(this.transform.tag);
-                Synthesis.Instance.Addsilver(Gamedeploy.m_sellprice[num - 1]);
+                int level = ReturnLevel(this.transform.tag);
+                Synthesis.Instance.Addsilver(Gamedeploy.m_sellprice[level - 1]);
                 this.transform.parent.tag = m_LevelType.zero.ToString();
                 Destroy(this.gameObject);
             }

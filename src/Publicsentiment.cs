@@ -128,16 +128,16 @@ namespace Meldedex
             // The event index and choice index both come from the last SetText and click.
             if (m_reward.Contains("民意"))
             {
-                int num = GetNum(m_reward);
-                Gamedeploy.Popular += num;
+                int amount = GetNum(m_reward);
+                Gamedeploy.Popular += amount;
                 Debug.Log("民意:" + Gamedeploy.Popular);
                 Gamedeploy.SaveData();
             }
             if (m_reward.Contains("阅历"))
             {
-                int num = GetNum(m_reward);
-                Gamedeploy.Exp += num;
-                Debug.Log("阅历" + num);
+                int amount = GetNum(m_reward);
+                Gamedeploy.Exp += amount;
+                Debug.Log("阅历" + amount);
                 Gamedeploy.SaveData();
             }
             Debug.Log("获取：" + Gamedeploy.m_reward[StoryIndex][ClickIndex]);
@@ -149,14 +149,14 @@ namespace Meldedex
             // A cost without the silver label, such as "null", is free.
             if (m_compare.Contains("白银"))
             {
-                int num = GetNum(m_compare);
-                if (Gamedeploy.Silver < num)
+                int cost = GetNum(m_compare);
+                if (Gamedeploy.Silver < cost)
                 {
                     return false;
                 }
                 else
                 {
-                    Gamedeploy.Silver -= num;
+                    Gamedeploy.Silver -= cost;
                     Debug.Log("白银:" + Gamedeploy.Silver);
                     Gamedeploy.SaveData();
                     return true;

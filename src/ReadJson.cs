@@ -81,15 +81,15 @@ namespace Meldedex
                 // pays 2. Otherwise the rest of the hour is counted down.
                 if (AllOutTime > 3600)
                 {
-                    float num1 = (float)AllOutTime / 3600f;
-                    int num2 = int.Parse(Math.Floor(num1).ToString());
-                    m_synthesis.Addsilver(num2,"1");
+                    float hours = (float)AllOutTime / 3600f;
+                    int wholeHours = int.Parse(Math.Floor(hours).ToString());
+                    m_synthesis.Addsilver(wholeHours,"1");
 
                 }
                 else
                 {
-                    float num1 = 3600f - AllOutTime;
-                    StartTiming(num1);
+                    float timeLeft = 3600f - AllOutTime;
+                    StartTiming(timeLeft);
                 }
             }                
             // Last, so a missing or broken deploy.json cannot cut the rest of Start short.
@@ -105,17 +105,17 @@ namespace Meldedex
         /// </summary>
         public float GetFloatOuttime(TimeSpan Ts)      //时间差值
         {
-            float num = 0;
+            float seconds = 0;
             if (Ts.Days >= 1)
             {
-                num = 3600f * 24f;
+                seconds = 3600f * 24f;
             }
             else if (Ts.Days < 1)
             {
                 Debug.Log("时间差值=" + Ts);
-                num = Ts.Hours * 3600 + Ts.Minutes * 60 + Ts.Seconds;
+                seconds = Ts.Hours * 3600 + Ts.Minutes * 60 + Ts.Seconds;
             }
-            return num;
+            return seconds;
         }
 
         public void StartTiming(float time)

@@ -56,10 +56,10 @@ namespace Meldedex
         /// </summary>
         public void ChageHourSilver(int level)
         {
-            int num = Gamedeploy.m_sellprice[level - 1];
-            if (num > m_HourSilver)
+            int price = Gamedeploy.m_sellprice[level - 1];
+            if (price > m_HourSilver)
             {
-                m_HourSilver = num;
+                m_HourSilver = price;
                 PlayerPrefs.SetInt("每小时白银", m_HourSilver);
                 PlayerPrefs.Save();
             }
