@@ -42,8 +42,7 @@ namespace Meldedex
             int _SectionCount = 0;
             for (int i = 0; i < m_Probability.Count; i++)
             {
-                int num = m_Probability[i];
-                _SectionCount += num;
+                _SectionCount += m_Probability[i];
                 // Strict less-than means a draw equal to a running total falls into the next slot,
                 // and a draw of 100 matches no slot and falls back to index 0.
                 if (_num < _SectionCount)

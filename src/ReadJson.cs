@@ -75,13 +75,13 @@ namespace Meldedex
             else {
                 // Parses the stored exit time using the current culture's format.
                 DateTime outtime = DateTime.Parse(m_synthesis.Read());
-                OutLineTotal = System.DateTime.Now - outtime;     //计算时间差值
+                OutLineTotal = DateTime.Now - outtime;     //计算时间差值
                 AllOutTime = GetFloatOuttime(OutLineTotal);
                 // More than an hour away pays one silver award per whole hour; for example 7300 s
                 // pays 2. Otherwise the rest of the hour is counted down.
                 if (AllOutTime > 3600)
                 {
-                    float hours = (float)AllOutTime / 3600f;
+                    float hours = AllOutTime / 3600f;
                     int wholeHours = int.Parse(Math.Floor(hours).ToString());
                     m_synthesis.Addsilver(wholeHours,"1");
 
@@ -185,8 +185,7 @@ namespace Meldedex
             int _SectionCount = 0;
             for (int i = 0; i < Gamedeploy.m_Probability.Count; i++)
             {
-                int num = Gamedeploy.m_Probability[i];
-                _SectionCount += num;
+                _SectionCount += Gamedeploy.m_Probability[i];
                 if (_num < _SectionCount)
                 {
                     return i;
@@ -199,8 +198,7 @@ namespace Meldedex
         /// </summary>
         public Data GetTextdata(int Index)
         {
-            Data m_data = m_Alldata[Index];
-            return m_data;
+            return m_Alldata[Index];
         }
     }
 }
