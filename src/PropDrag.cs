@@ -69,7 +69,7 @@ namespace Meldedex
                     {
                         int level = ReturnLevel(this.transform.parent.tag) + 1;
                         // Level 8 is the cap; merging two level-8 items does nothing.
-                        if (level <= 8)
+                        if (level <= (int)m_LevelType.eight)
                         {
                             target.transform.GetChild(0).GetComponent<Text>().text = "Lv:" + level;
                             Synthesis.Instance.ChageHourSilver(level);
