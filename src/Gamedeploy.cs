@@ -38,14 +38,14 @@ namespace Meldedex
         /// </summary>
         public static int GetRandmIndex()
         {
-            int _num = UnityEngine.Random.Range(1, 101);
+            int _draw = UnityEngine.Random.Range(1, 101);
             int _SectionCount = 0;
             for (int i = 0; i < m_Probability.Count; i++)
             {
                 _SectionCount += m_Probability[i];
                 // Strict less-than means a draw equal to a running total falls into the next slot,
                 // and a draw of 100 matches no slot and falls back to index 0.
-                if (_num < _SectionCount)
+                if (_draw < _SectionCount)
                 {
                     return i;
                 }
@@ -139,7 +139,7 @@ namespace Meldedex
         /// <summary>
         /// Experience gained per finished timer, keyed by rank name.
         /// </summary>
-        public static Dictionary<string, int> m_dic = new Dictionary<string, int>()
+        public static Dictionary<string, int> m_TimerExp = new Dictionary<string, int>()
         {
             {"贵人",100},{"妃嫔",200},
             {"皇妃",400},{"皇后",600}

@@ -214,7 +214,7 @@ namespace Meldedex
                 }
                 else
                 {
-                    Gamedeploy.Exp += Gamedeploy.m_dic[Gamedeploy.m_Post[Gamedeploy.Prestige]];
+                    Gamedeploy.Exp += Gamedeploy.m_TimerExp[Gamedeploy.m_Post[Gamedeploy.Prestige]];
                     Pointsoldier_BG.SetActive(false);
                     Pointsoldier_btn.interactable = true;
                     Sentiment_btn.interactable = true;

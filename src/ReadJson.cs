@@ -181,12 +181,12 @@ namespace Meldedex
         /// </summary>
         public int GetRandmIndex()
         {
-            int _num = UnityEngine.Random.Range(1, 101);
+            int _draw = UnityEngine.Random.Range(1, 101);
             int _SectionCount = 0;
             for (int i = 0; i < Gamedeploy.m_Probability.Count; i++)
             {
                 _SectionCount += Gamedeploy.m_Probability[i];
-                if (_num < _SectionCount)
+                if (_draw < _SectionCount)
                 {
                     return i;
                 }
