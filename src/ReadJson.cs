@@ -82,7 +82,7 @@ namespace Meldedex
                 if (AllOutTime > 3600)
                 {
                     float hours = AllOutTime / 3600f;
-                    int wholeHours = int.Parse(Math.Floor(hours).ToString());
+                    int wholeHours = (int)Math.Floor(hours);
                     m_synthesis.Addsilver(wholeHours,"1");
 
                 }
